@@ -121,6 +121,7 @@ public class ManagerScript : MonoBehaviour {
 			Time.timeScale = 0;
 			dia_success.SetActive(true);
 			isGameOver = true;
+			TotalScore();
 			DeactiveActiveAll(false);
 		}
 
