@@ -123,6 +123,8 @@ public class Jobs {
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(m.dia_pause.activeSelf);
 		Assert.False(m.btn_pause.activeSelf);
+		m.Dia_Failed();
+		Assert.False(m.dia_failed.activeSelf);
 		m.Btn_Resume();
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(m.dia_pause.activeSelf);
