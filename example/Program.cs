@@ -85,8 +85,8 @@ public static class Program {
 
 	static T Find<T>() => Engine.objects.Select(g => g.GetComponent<T>()).First(c => c != null);
 
-	static void Load(int scene) {
-		Application.LoadLevel(scene);
+	/// <summary>One frame loads the asked-for scene, the next starts its scripts.</summary>
+	static void Settle() {
 		Engine.Frame();
 		Engine.Frame();
 	}
@@ -101,15 +101,14 @@ public static class Program {
 
 	static void Main() {
 		Application.scenes = Scenes;
-		Load(0);
+		Application.LoadLevel(0);
+		Settle();
 		Show("Main menu");
 		Find<MainMenuScript>().ButtonPlay();
-		Engine.Frame();
-		Engine.Frame();
+		Settle();
 		Show("Level selection");
 		Find<Exc_LevelSelection>().OpenLevel(3);
-		Engine.Frame();
-		Engine.Frame();
+		Settle();
 		Show("Level 1");
 		var bus = GameObject.FindWithTag("Player");
 		var body = bus.GetComponent<Rigidbody>();
@@ -126,12 +125,10 @@ public static class Program {
 		}
 		Show("Round won");
 		Find<ManagerScript>().Btn_MainMenu();
-		Engine.Frame();
-		Engine.Frame();
+		Settle();
 		Show("Main menu");
 		Find<MainMenuScript>().ButtonPlay();
-		Engine.Frame();
-		Engine.Frame();
+		Settle();
 		Show("Level selection");
 	}
 }
