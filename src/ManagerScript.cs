@@ -132,9 +132,9 @@ public class ManagerScript : MonoBehaviour {
 
 	public void Dia_Failed() {
 
-		AdsTest._ShowAdmobInterstitial();
 		if (!isGamePuased && !isGameOver && !isStop && isGameStart)
 		{
+			AdsTest._ShowAdmobInterstitial();
 			Time.timeScale = 0;
 			isGameOver = true;
 			dia_failed.SetActive(true);
@@ -235,7 +235,7 @@ public class ManagerScript : MonoBehaviour {
 		}
 	}
 	public void Continue()
-	{if (!isGamePuased && !isGameOver  && isStop && !isGameStart)
+	{if (!isGamePuased && !isGameOver  && isStop && isGameStart)
 	{
 		isStop = false;
 	}

@@ -153,8 +153,13 @@ public class Jobs {
 	[Fact]
 	public void PickUpAtTheFirstStop() {
 		var (m, bus) = Level();
-		Park(bus, "Stop");
+		m.Stop();
+		m.Continue();
 		var time = m.gametime;
+		Run();
+		Assert.True(m.gametime < time);
+		Park(bus, "Stop");
+		time = m.gametime;
 		var first = bus.passengers[0].transform.position;
 		Run();
 		Assert.Equal(time, m.gametime);
@@ -235,8 +240,9 @@ public class Jobs {
 	public void RollOverFails() {
 		var (m, bus) = Level();
 		bus.transform.up = new Vector3(0, -1, 0);
-		Run();
+		Run(2);
 		Assert.True(m.dia_failed.activeSelf);
+		Assert.Single(Log(), "AdMob interstitial would show");
 	}
 
 	[Fact]
