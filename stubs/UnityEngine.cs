@@ -1,5 +1,6 @@
 // Plain stand-in for the Unity engine (UnityEngine, UnityEngine.UI): only the members that src/, the example and the
-// tests call. Engine.Frame runs one frame as JOBS.md says; nothing is drawn.
+// tests call. Engine.Frame runs one frame (triggers, Awake, Start, Update, coroutines, LateUpdate, a pending LoadLevel);
+// nothing is drawn.
 using System;
 using System.Collections;
 using System.Collections.Generic;

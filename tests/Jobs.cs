@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs of JOBS.md, played by the stand-in engine in the example's scenes.</summary>
+/// <summary>The game's jobs, played by the stand-in engine in the example's scenes.</summary>
 public class Jobs {
 	StringWriter output = new StringWriter();
 	public Jobs() { Console.SetOut(output); }
