@@ -26,7 +26,7 @@ public class ManagerScript : MonoBehaviour {
 	/// </summary>
 	public static bool isGameStart;
 	public static bool isGameOver;
-	public static bool isGamePuased;
+	public static bool isGamePaused;
 	public static bool isStop ;
 	public bool checktotalscore ;
 
@@ -52,7 +52,7 @@ public class ManagerScript : MonoBehaviour {
 						}
 				}
 		Time.timeScale = 1;
-		isGamePuased = false;
+		isGamePaused = false;
 		isGameOver = false;
 		isGameStart = true;
 		isStop = false ;
@@ -68,7 +68,7 @@ public class ManagerScript : MonoBehaviour {
 
 	
 		
-		if (!isGamePuased && !isGameOver && !isStop && isGameStart) {
+		if (!isGamePaused && !isGameOver && !isStop && isGameStart) {
 			// The timer runs below zero before failing; Dia_Failed sets isGameOver, so it fires
 			// once.
 			if(gametime >= 0.0f )
@@ -115,7 +115,7 @@ public class ManagerScript : MonoBehaviour {
 
 		// The ad is requested on every call, even when the guard below keeps the dialog closed.
 		CallAd();
-		if (!isGamePuased && !isGameOver && isGameStart)
+		if (!isGamePaused && !isGameOver && isGameStart)
 		{
 			
 			Time.timeScale = 0;
@@ -132,7 +132,7 @@ public class ManagerScript : MonoBehaviour {
 
 	public void Dia_Failed() {
 
-		if (!isGamePuased && !isGameOver && !isStop && isGameStart)
+		if (!isGamePaused && !isGameOver && !isStop && isGameStart)
 		{
 			AdsTest._ShowAdmobInterstitial();
 			Time.timeScale = 0;
@@ -148,9 +148,9 @@ public class ManagerScript : MonoBehaviour {
 	}
 
 	public void Dia_Paused() {
-		if (!isGamePuased && !isGameOver && !isStop && isGameStart) {
+		if (!isGamePaused && !isGameOver && !isStop && isGameStart) {
 
-			isGamePuased = true;
+			isGamePaused = true;
 			Time.timeScale = 0;
 			dia_pause.SetActive (true);
 			DeactiveActiveAll (false);
@@ -183,7 +183,7 @@ public class ManagerScript : MonoBehaviour {
 	}
 
 	public void Btn_Resume() {
-		isGamePuased = false;
+		isGamePaused = false;
 		Time.timeScale = 1;
 		dia_pause.SetActive(false);
 		DeactiveActiveAll(true);
@@ -228,14 +228,14 @@ public class ManagerScript : MonoBehaviour {
 	public void Stop()
 	{
 		// Freezes the countdown without touching timeScale, so scaled coroutines still run.
-		if (!isGamePuased && !isGameOver && !isStop && isGameStart)
+		if (!isGamePaused && !isGameOver && !isStop && isGameStart)
 		{
 			isStop = true;
 			DeactiveActiveAll(false);
 		}
 	}
 	public void Continue()
-	{if (!isGamePuased && !isGameOver  && isStop && isGameStart)
+	{if (!isGamePaused && !isGameOver  && isStop && isGameStart)
 	{
 		isStop = false;
 	}
