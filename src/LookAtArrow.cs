@@ -14,7 +14,7 @@ public class LookAtArrow : MonoBehaviour {
 	void LateUpdate () {
 		transform.LookAt (point.transform);
 	}
-	public void ChangeTarger(){
+	public void ChangeTarget(){
 		point = point2;
 	}
 }

@@ -94,7 +94,7 @@ public class PlayerColliders : MonoBehaviour {
 		{
 			if (other.collider.tag == "stop" && isParking == false) 
 			{
-			arrow.ChangeTarger();
+			arrow.ChangeTarget();
 				isParking = true;
 				
 				GameObject.FindWithTag ("MainCamera").GetComponent<ManagerScript> ().Stop ();

@@ -250,7 +250,7 @@ public class Jobs {
 		var (_, bus) = Level();
 		var a = bus.arrow;
 		Assert.Equal((a.point1.position - a.transform.position).normalized, a.transform.forward);
-		a.ChangeTarger();
+		a.ChangeTarget();
 		Run();
 		Assert.Equal((a.point2.position - a.transform.position).normalized, a.transform.forward);
 	}
