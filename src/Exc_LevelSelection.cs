@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class Exc_LevelSelection : MonoBehaviour {
 	
 	public int totalLevels;			// Total levels in game
-	int unlockedLevels;				// levels avaulable to play
+	int unlockedLevels;				// levels available to play
 
 	public GameObject loading;		// loading
 	public Sprite newImage;			// new image of unlocked levels
@@ -41,10 +41,10 @@ public class Exc_LevelSelection : MonoBehaviour {
 	
 	}
 	
-	public void OpenLevel(int a)
+	public void OpenLevel(int level)
 	{
 		loading.SetActive(true);
-		Application.LoadLevel(a);
+		Application.LoadLevel(level);
 	}
 	
 	public void ButtonBack()

@@ -203,12 +203,12 @@ public class ManagerScript : MonoBehaviour {
 	/// <summary>
 	/// True shows every object in hideAll and false hides them.
 	/// </summary>
-	void DeactiveActiveAll(bool _a) {
-		foreach (GameObject _g in hideAll) {
-			if (_a)
-				_g.SetActive (true);
+	void DeactiveActiveAll(bool active) {
+		foreach (GameObject g in hideAll) {
+			if (active)
+				g.SetActive (true);
 			else
-				_g.SetActive (false);
+				g.SetActive (false);
 		}
 	}
 	private IEnumerator ShowUnityAdWhenReady()
